@@ -1,3 +1,4 @@
+using ExtensionMethod;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -88,11 +89,10 @@ public class CleanControl : MonoBehaviour
 
     public void BeginDrag(GameObject obj)
     {
-        // This test uses curID before it is replaced from obj.name.
+        curID = int.Parse(obj.name);
         if (rub[curID])
         {
             hand.HideHand();
-            curID = int.Parse(obj.name);
             curObj = obj;
             Pos = curObj.transform.position;
             loader.SetActive(true);

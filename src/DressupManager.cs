@@ -1,3 +1,4 @@
+using ExtensionMethod;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
