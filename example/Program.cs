@@ -48,7 +48,7 @@ public static class Program
         build();
         Engine.Begin();
         Console.WriteLine("scene: " + scene);
-        Frames(FramesPerCommand);
+        Frames(30);
     }
 
     public static void Frames(int count)

@@ -490,7 +490,7 @@ public static class Scenes
         dm.dragObjsParent = Obj("Pieces", go, 6, 0);
         dm.endObjs = new[] { Obj("HatPlace", go, -3, 3, false), Obj("BagPlace", go, -3, 0, false), Obj("DollBow", dm.model, 0, 3, false) };
         dm.group0EndObjs = new[] { Obj("Flower0", go, -5, -3, false), Obj("Flower1", go, -3, -3, false) };
-        string[] names = { "0", "1", "0-0", "1-0", "2", "3", "4", "Toy" };
+        string[] names = { "0", "1", "0-0", "1-0", "2", "3", "4", "4", "Toy" };
         for (int i = 0; i < names.Length; i++)
         {
             GameObject p = Obj(names[i], dm.dragObjsParent, 0, 4 - i, false);
