@@ -209,7 +209,7 @@ public static class Scenes
         GameObject bottle = Obj("0", panel, 8, -3);
         Draggable(bottle, () => cc.BeginDragShamp(bottle), cc.onDragShamp, cc.EndDragShamp);
         cc.shamppastParent = Obj("Head", panel, 0, 3);
-        cc.shampPastes = Row("Paste", panel, 3, -0.3f, 3.2f, 0.3f, 0, 0.2f);
+        cc.shampPastes = Row("Paste", panel, 2, -1, 3.2f, 2, 0);
         foreach (GameObject paste in cc.shampPastes)
             paste.transform.localScale = Vector3.zero;
         cc.animShamp = Obj("ShampooFoam", panel, 0, 0, false);
@@ -288,12 +288,15 @@ public static class Scenes
         CleanControl shower = ShampooClean(out showerPanel);
         CleanControl eyebrow = PickClean();
         soap.OnComplete = shower.OnComplete = eyebrow.OnComplete = On(c1.GotoNextStep);
+        foreach (CleanControl cc in new[] { soap, shower, eyebrow }) { cc.nextBtn = c1.nextBtn; cc.moreBtn = c1.moreBtn; }
         c1.StartSoap = On(soap.StartClean);
         c1.StartShower = On(() => showerPanel.SetActive(true), shower.StartClean);
         c1.StartEyebrowCut = On(eyebrow.StartClean);
 
         SimpleDressup lipstick = SlotDressup("Lipstick", Obj("Lips", null, 0, 0.5f), new[] { "red lips", "pink lips", "coral lips" }, false);
         lipstick.isDefaultStart = lipstick.isPopMode = lipstick.isLastHide = true;
+        lipstick.nextBtn = c1.nextBtn;
+        lipstick.moreBtn = c1.moreBtn;
         lipstick.endAnimObj = Obj("LipstickStick", lipstick.gameObject, 0, 0.5f, false);
         lipstick.endAnimObj.AddComponent<Animator>();
         lipstick.OnComplete = On(c1.GotoNextStep);
@@ -341,6 +344,7 @@ public static class Scenes
         CleanControl shower = ShampooClean(out showerPanel);
         CleanControl eyebrow = PickClean();
         soap.OnComplete = shower.OnComplete = eyebrow.OnComplete = On(c2.GotoNextStep);
+        foreach (CleanControl cc in new[] { soap, shower, eyebrow }) { cc.nextBtn = c2.nextBtn; cc.moreBtn = c2.moreBtn; }
         c2.StartSoap = On(soap.StartClean);
         c2.StartShower = On(() => showerPanel.SetActive(true), shower.StartClean);
         c2.StartEyebrowCut = On(eyebrow.StartClean);
@@ -348,6 +352,8 @@ public static class Scenes
         GameObject hair = Obj("Hair", null, 0, 3.5f);
         SimpleDressup sd = SlotDressup("HairStyle", hair, new[] { "curly hair", "straight hair", "bun" }, true);
         sd.isFillMode = sd.isSpriteSetMode = true;
+        sd.nextBtn = c2.nextBtn;
+        sd.moreBtn = c2.moreBtn;
         sd.partDummy = Obj("HairDummy", null, 0, 3.5f);
         sd.OnComplete = On(c2.LevelFinished1);
         c2.StartHair = On(sd.StartPanel);

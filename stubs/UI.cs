@@ -82,12 +82,13 @@ namespace UnityEngine.EventSystems
             }
             Input.mousePosition = go.transform.position;
             Engine.Safe(trigger.beginDrag.Invoke);
+            // Like any pointer event, each one reaches the object only while it is shown and its drag is on.
             foreach (Vector3 p in points)
             {
                 Input.mousePosition = p;
-                Engine.Safe(trigger.drag.Invoke);
+                if (go.activeInHierarchy && trigger.enabled) Engine.Safe(trigger.drag.Invoke);
             }
-            Engine.Safe(trigger.endDrag.Invoke);
+            if (go.activeInHierarchy && trigger.enabled) Engine.Safe(trigger.endDrag.Invoke);
         }
     }
 }
