@@ -69,10 +69,11 @@ public static class Program
     {
         string[] w = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0) return;
-        GameObject go = w.Length > 1 && w[0] != "wait" && w[0] != "load" ? Find(w[1]) : null;
-        if (w.Length > 1 && go == null && w[0] != "wait" && w[0] != "load")
+        bool named = new[] { "drag", "click", "scroll", "call", "show" }.Contains(w[0]);
+        GameObject go = named && w.Length > 1 ? Find(w[1]) : null;
+        if (named && go == null)
         {
-            Console.WriteLine("no object " + w[1]);
+            Console.WriteLine(w.Length > 1 ? "no object " + w[1] : w[0] + " needs an object's name");
             return;
         }
         switch (w[0])

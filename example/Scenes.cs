@@ -269,6 +269,22 @@ public static class Scenes
             : Btn(n.ToString(), parent, -7, 4 - 1.5f * n, () => startStep(n))).ToArray();
     }
 
+    /// <summary>The soap, shower and eyebrow steps of both cleaning levels; each finished one calls next.</summary>
+    static UnityEvent[] CleanSteps(bool isIconClean, UnityAction next, GameObject nextBtn, GameObject moreBtn)
+    {
+        CleanControl soap = RubClean("Soap", isIconClean);
+        GameObject showerPanel;
+        CleanControl shower = ShampooClean(out showerPanel);
+        CleanControl eyebrow = PickClean();
+        foreach (CleanControl cc in new[] { soap, shower, eyebrow })
+        {
+            cc.OnComplete = On(next);
+            cc.nextBtn = nextBtn;
+            cc.moreBtn = moreBtn;
+        }
+        return new[] { On(soap.StartClean), On(() => showerPanel.SetActive(true), shower.StartClean), On(eyebrow.StartClean) };
+    }
+
     static void Clean1()
     {
         Common();
@@ -283,15 +299,10 @@ public static class Scenes
         c1.btns = StepButtons(null, c1.StartStep, 3);
         Draggable(c1.btns[3], () => c1.BeginDragRunObj(c1.btns[3]), c1.DragRunObj, c1.EndDragDress);
 
-        CleanControl soap = RubClean("Soap", false);
-        GameObject showerPanel;
-        CleanControl shower = ShampooClean(out showerPanel);
-        CleanControl eyebrow = PickClean();
-        soap.OnComplete = shower.OnComplete = eyebrow.OnComplete = On(c1.GotoNextStep);
-        foreach (CleanControl cc in new[] { soap, shower, eyebrow }) { cc.nextBtn = c1.nextBtn; cc.moreBtn = c1.moreBtn; }
-        c1.StartSoap = On(soap.StartClean);
-        c1.StartShower = On(() => showerPanel.SetActive(true), shower.StartClean);
-        c1.StartEyebrowCut = On(eyebrow.StartClean);
+        UnityEvent[] steps = CleanSteps(false, c1.GotoNextStep, c1.nextBtn, c1.moreBtn);
+        c1.StartSoap = steps[0];
+        c1.StartShower = steps[1];
+        c1.StartEyebrowCut = steps[2];
 
         SimpleDressup lipstick = SlotDressup("Lipstick", Obj("Lips", null, 0, 0.5f), new[] { "red lips", "pink lips", "coral lips" }, false);
         lipstick.isDefaultStart = lipstick.isPopMode = lipstick.isLastHide = true;
@@ -339,15 +350,10 @@ public static class Scenes
         c2.eyeReds = new[] { Obj("RedEye0", null, -0.7f, 1.5f), Obj("RedEye1", null, 0.7f, 1.5f) };
         c2.animDrop = Obj("DropAnim", null, 0, 0, false);
 
-        CleanControl soap = RubClean("Soap", true);
-        GameObject showerPanel;
-        CleanControl shower = ShampooClean(out showerPanel);
-        CleanControl eyebrow = PickClean();
-        soap.OnComplete = shower.OnComplete = eyebrow.OnComplete = On(c2.GotoNextStep);
-        foreach (CleanControl cc in new[] { soap, shower, eyebrow }) { cc.nextBtn = c2.nextBtn; cc.moreBtn = c2.moreBtn; }
-        c2.StartSoap = On(soap.StartClean);
-        c2.StartShower = On(() => showerPanel.SetActive(true), shower.StartClean);
-        c2.StartEyebrowCut = On(eyebrow.StartClean);
+        UnityEvent[] steps = CleanSteps(true, c2.GotoNextStep, c2.nextBtn, c2.moreBtn);
+        c2.StartSoap = steps[0];
+        c2.StartShower = steps[1];
+        c2.StartEyebrowCut = steps[2];
 
         GameObject hair = Obj("Hair", null, 0, 3.5f);
         SimpleDressup sd = SlotDressup("HairStyle", hair, new[] { "curly hair", "straight hair", "bun" }, true);
