@@ -422,8 +422,8 @@ public static class Scenes
     {
         for (int i = 0; i < count; i++)
         {
-            GameObject btn = Btn("RewardBtn" + i, dm.rewardBtnsParent, 0, 0, null, false);
-            btn.GetComponent<Button>().onClick = On(() => dm.UnlockReward(btn));
+            GameObject btn = Obj("RewardBtn" + i, dm.rewardBtnsParent, 0, 0, false);
+            btn.AddComponent<Button>().onClick.AddListener(() => dm.UnlockReward(btn));
             ObjManager om = btn.AddComponent<ObjManager>();
             om.btn = btn;
             om.myParts = new GameObject[1];

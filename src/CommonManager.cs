@@ -32,8 +32,6 @@ public static class CommonManager
     public static void SetSpriteG(GameObject btn, Sprite spr, GameObject panel, GameObject parent, GameObject[] btns)
     {
         btn.SetSprite(spr, 100, true);
-        panel3 = panel;
-        resize = parent;
         Btns = btns;
     }
 

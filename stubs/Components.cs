@@ -24,9 +24,8 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public bool isPlaying;
-        public int emitted;
         public void Play() { isPlaying = true; }
-        public void Emit(int count) { emitted += count; }
+        public void Emit(int count) { }
     }
 
     public class Animator : Behaviour

@@ -4,7 +4,7 @@ using Xunit;
 /// <summary>Jobs 9, 10, 11 and 13: dress-up, reward items, cake decoration and drag and place.</summary>
 public class DressupTests
 {
-    static string Dressed = "click HairBtn|drag 1 0 3|wait 0.6|click Tab2|click ShoesBtn|drag 8 0 -3|click Tab1|click GownBtn";
+    static readonly string[] Dressed = { "click HairBtn", "drag 1 0 3", "wait 0.6", "click Tab2", "click ShoesBtn", "drag 8 0 -3", "click Tab1", "click GownBtn" };
 
     [Fact]
     public void DressupDressesEachPartAndTheDoneButtonEndsTheLevel()
@@ -58,7 +58,7 @@ public class DressupTests
     [Fact]
     public void CakeTakesPartOneThenPartZeroFirstAndTheScrollbarsSwitchTheArrows()
     {
-        Play.Run("dressup", Dressed.Split('|'));
+        Play.Run("dressup", Dressed);
         Play.Run(null, "drag 4 0 0", "load cake", "click FruitBtn", "drag 8 0 -3");
         Assert.Equal("gown 0", Play.Sprite("GirlGown"));
         Assert.Equal("fruit", Play.Sprite("Fruit"));
