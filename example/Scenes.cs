@@ -31,6 +31,14 @@ public static class Scenes
         return go;
     }
 
+    /// <summary>A cleaning bar, at the 0.01 width CleanControl resets it to.</summary>
+    static GameObject Bar(string name, GameObject loader)
+    {
+        GameObject go = Obj(name, loader);
+        go.transform.localScale = new Vector3(0.01f, 1, 1);
+        return go;
+    }
+
     static GameObject Btn(string name, GameObject parent, float x, float y, UnityAction onClick, bool active = true)
     {
         GameObject go = Obj(name, parent, x, y, active);
@@ -174,7 +182,7 @@ public static class Scenes
         cc.cleaningOrder = "012";
         cc.hand = hand;
         cc.loader = Obj("Loader", go, 0, 5, false);
-        cc.bar = Obj("Bar", cc.loader);
+        cc.bar = Bar("Bar", cc.loader);
         cc.cleanObjs = new[] { "0", "1", "2" }.Select((n, i) => Obj(n, go, 5, 2 - 2 * i)).ToArray();
         foreach (GameObject tool in cc.cleanObjs)
             Draggable(tool, () => cc.BeginDrag(tool), cc.onDrag, cc.EndDrag);
@@ -204,7 +212,7 @@ public static class Scenes
         cc.soundStartIndex = 4;
         cc.hand = hand;
         cc.loader = Obj("ShowerLoader", go, 0, 5, false);
-        cc.bar = Obj("ShowerBar", cc.loader);
+        cc.bar = Bar("ShowerBar", cc.loader);
         panel = Obj("ShowerPanel", go, 0, 0, false);
         GameObject bottle = Obj("0", panel, 8, -3);
         Draggable(bottle, () => cc.BeginDragShamp(bottle), cc.onDragShamp, cc.EndDragShamp);
@@ -213,8 +221,8 @@ public static class Scenes
         foreach (GameObject paste in cc.shampPastes)
             paste.transform.localScale = Vector3.zero;
         cc.animShamp = Obj("ShampooFoam", panel, 0, 0, false);
-        GameObject finger = Obj("Finger", go, 6, 3);
-        Draggable(finger, null, cc.onDragFinger);
+        GameObject finger = Obj("0", go, 6, 3);
+        Draggable(finger, () => cc.BeginDrag(finger), cc.onDragFinger, cc.EndDrag);
         cc.runObj = finger;
         cc.cleanObjs = new[] { finger };
         return cc;
@@ -231,7 +239,7 @@ public static class Scenes
         cc.hand = hand;
         cc.rewP = Particle("PickParticle", go);
         cc.loader = Obj("EyebrowLoader", go, 0, 5, false);
-        cc.bar = Obj("EyebrowBar", cc.loader);
+        cc.bar = Bar("EyebrowBar", cc.loader);
         GameObject tweezers = Obj("0", go, 5, -3);
         Draggable(tweezers, () => cc.BeginDrag(tweezers), cc.onDrag, cc.EndDragZoom, cc.EndDrag);
         cc.cleanObjs = new[] { tweezers };

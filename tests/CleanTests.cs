@@ -78,11 +78,12 @@ public class CleanTests
         Assert.False(Play.Shown("ShowerPanel/0"));
         Assert.Equal(1, Play.Obj("Paste1").transform.localScale.x);
 
-        Play.Run(null, "drag Finger " + Play.Points(100, "-1 3.2"));
+        Assert.Contains("sound: shampoo", Play.Run(null, "drag Shower/0 " + Play.Points(100, "-1 3.2")));
+        Assert.True(Play.Shown("ShowerBar"));
         Assert.Equal(0.5f, Bar("ShowerBar"), 3);
-        Play.Run(null, "drag Finger " + Play.Points(100, "1 3.2"));
+        Play.Run(null, "drag Shower/0 " + Play.Points(100, "1 3.2"));
+        Assert.False(Play.Shown("Shower/0"));
         Assert.True(Play.Clickable("2"));
-        Assert.Contains("Finger takes no drag", Play.Run(null, "drag Finger 0 3"));
     }
 
     [Fact]
