@@ -445,7 +445,7 @@ public static class Scenes
         dm.isSpriteSetMode = true;
         dm.extra = Obj("OldScarf", dm.model, 0, 1.5f);
         dm.panel3PropsCount = 4;
-        dm.p3Groups = new[] { "4", "22", "4" };
+        dm.p3Groups = new[] { "22", "22", "22" };
         dm.rewardIds = new[] { 2, 7 };
         for (int i = 0; i < 4; i++) Slot(dm, "Slot" + i, dm.Panel3PropsParent);
         dm.p3BtnUp = Btn("Up", dm.panel3, 0, 4.5f, () => dm.ShowPanel3Props(-2));

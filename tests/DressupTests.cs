@@ -9,7 +9,11 @@ public class DressupTests
     [Fact]
     public void DressupDressesEachPartAndTheDoneButtonEndsTheLevel()
     {
-        Play.Run("dressup", "click HairBtn", "drag 1 6 6");
+        Play.Run("dressup", "click HairBtn", "click Down");
+        Assert.Equal("hair 3", Play.Sprite("3"));
+        Assert.False(Play.Shown("Down"));
+        Play.Run(null, "click Up", "drag 1 6 6");
+        Assert.True(Play.Shown("1"));
         Assert.Equal("hair", Play.Sprite("Hair"));
         Play.Run(null, "drag 1 0 3");
         Assert.Equal("hair 1", Play.Sprite("Hair"));
@@ -37,7 +41,7 @@ public class DressupTests
     [Fact]
     public void RewardItemsUnlockThroughTheAdAndStayUnlockedOrSayOops()
     {
-        string output = Play.Run("dressup", "click HairBtn", "drag 2 0 3");
+        string output = Play.Run("dressup", "click HairBtn", "click Down", "drag 2 0 3");
         Assert.Contains("2 takes no drag", output);
         Assert.True(Play.Shown("Reward2"));
         Play.Run(null, "click Reward2", "click WatchAd");
@@ -46,7 +50,7 @@ public class DressupTests
         Play.Run(null, "drag 2 0 3");
         Assert.Equal("hair 2", Play.Sprite("Hair"));
 
-        Play.Run(null, "load dressup", "click HairBtn");
+        Play.Run(null, "load dressup", "click HairBtn", "click Down");
         Assert.Null(Play.Obj("Reward2"));
         Assert.True(Play.Obj("2").GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled);
 
