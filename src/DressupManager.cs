@@ -71,6 +71,7 @@ public class DressupManager : MonoBehaviour
     int p3ContentPropsCount;
     int curP3GID;
     int curPartID;
+    int fillPartID;
     int curItemCount;
     int rewardBtnCount;
              
@@ -674,6 +675,7 @@ public class DressupManager : MonoBehaviour
 
             settingsMngr.StopSounds();
             int tmpID = int.Parse(curObj.name);
+            float dist = Vector3.Distance(modelParts[curPartID].transform.position, curObj.transform.position);
 
             if (levelMode == "CakeDecor")
             {
@@ -681,11 +683,14 @@ public class DressupManager : MonoBehaviour
                 // back until both are placed.
                 if (curPartID == 1)
                 {
-                    isCakePlaced = true;
+                    if (dist < hitValue)
+                    {
+                        isCakePlaced = true;
+                    }
                 }
                 else if (curPartID == 0)
                 {
-                    if (isCakePlaced)
+                    if (isCakePlaced && dist < hitValue)
                     {                     
                         isCake1Placed = true;
                     }
@@ -699,8 +704,6 @@ public class DressupManager : MonoBehaviour
                     }
                 }
             }
-
-            float dist = Vector3.Distance(modelParts[curPartID].transform.position, curObj.transform.position);
 
             // hitValue is a world-space distance between the part's position and the drop point.
             if (dist < hitValue)
@@ -730,7 +733,9 @@ public class DressupManager : MonoBehaviour
                     {
                         // The dummy takes the current sprite before the new one is set below, so
                         // the old look stays visible while the fill runs.
+                        modelPartsDummy[curPartID].SetActive(true);
                         modelPartsDummy[curPartID].SetSprite(modelParts[curPartID].GetSprite(), 100, true);
+                        fillPartID = curPartID;
                         // FillUpdate and HideDummy are passed by name and must keep these names.
                         modelParts[curPartID].ValueUpdate(0, 1, 0.5f, this.gameObject, "FillUpdate", "HideDummy");
                     }
@@ -768,12 +773,12 @@ public class DressupManager : MonoBehaviour
 
     void FillUpdate(float val)
     {
-        modelParts[curPartID].FillValue(val); 
+        modelParts[fillPartID].FillValue(val); 
     }
 
     void HideDummy()
     {
-        modelPartsDummy[curPartID].SetActive(false); 
+        modelPartsDummy[fillPartID].SetActive(false); 
     }
 
     void PlayReveal(GameObject obj) {

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Drives the settings panel (open and close with a spinning gear) and forwards sound requests to
-/// an AudioManager. Most forwards do nothing while that manager is still null.
+/// an AudioManager. The forwards do nothing while that manager is still null.
 /// </summary>
 public class SettingsManager : MonoBehaviour {
 
@@ -90,13 +90,19 @@ public class SettingsManager : MonoBehaviour {
     //Sounds................
 
     public void PlayBGM() {
-        audioMngr.PlayBGM();
+        if (audioMngr != null) {
+            audioMngr.PlayBGM();
+        }
     }
     public void PauseBGM() {
-        audioMngr.PauseBGM();
+        if (audioMngr != null) {
+            audioMngr.PauseBGM();
+        }
     }
     public void ChangeBGM(int n) {
-        audioMngr.ChangeBGM(n);
+        if (audioMngr != null) {
+            audioMngr.ChangeBGM(n);
+        }
     }
 
 

@@ -96,6 +96,7 @@ public class SimpleDressup : MonoBehaviour {
             {
                 if (partDummy != null)
                 {
+                    partDummy.SetActive(true);
                     partDummy.SetSprite(part.GetSprite(), 100, true);
                     // The dummy keeps the old sprite while part fills from 0 to 1. FillUpdate and
                     // HideDummy are called by name.
@@ -109,7 +110,10 @@ public class SimpleDressup : MonoBehaviour {
             if (endAnimObj != null)
             {
                 endAnimObj.Play("Stick", true);
-                endAnimObj.SetSprite(dragSprs[curId], 100, true);
+                if (dragSprs.Length > 0)
+                {
+                    endAnimObj.SetSprite(dragSprs[curId], 100, true);
+                }
             }
             part.SetSprite(partSprs[curId], 100, true);
             if (isSpriteSetMode)

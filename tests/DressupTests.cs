@@ -20,7 +20,8 @@ public class DressupTests
         Assert.True(Play.Shown("HairDummy"));
         Assert.False(Play.Shown("OldScarf"));
 
-        Play.Run(null, "wait 0.6", "click Tab2", "click ShoesBtn", "drag 8 0 -3", "click Tab1", "click GownBtn");
+        Play.Run(null, "click GownBtn", "wait 0.6", "click Tab2", "click ShoesBtn", "drag 8 0 -3", "click Tab1", "click GownBtn");
+        Assert.Equal(1, Play.Obj("Hair").GetComponent<UnityEngine.UI.Image>().fillAmount);
         Assert.Equal("shoes 0", Play.Sprite("Shoes"));
         Assert.False(Play.Shown("HairDummy"));
         Assert.False(Play.Shown("Up"));
@@ -67,6 +68,8 @@ public class DressupTests
         Assert.Equal("gown 0", Play.Sprite("GirlGown"));
         Assert.Equal("fruit", Play.Sprite("Fruit"));
         Play.Run(null, "click CreamBtn", "drag 0 0 3", "click FruitBtn", "drag 8 0 -3");
+        Assert.Equal("fruit", Play.Sprite("Fruit"));
+        Play.Run(null, "click SpongeBtn", "drag 4 6 6", "click CreamBtn", "drag 0 6 6", "click FruitBtn", "drag 8 0 -3");
         Assert.Equal("fruit", Play.Sprite("Fruit"));
 
         Play.Run(null, "click SpongeBtn", "drag 4 0 0", "click CreamBtn", "drag 0 0 3", "wait 0.6", "click FruitBtn", "drag 8 0 -3");
