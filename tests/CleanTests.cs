@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 4 to 8 and 12: the cleaning levels and their activities.</summary>
+/// <summary>The cleaning levels and their activities.</summary>
 public class CleanTests
 {
     const string Rub = " -1 1 0 1 1 1 -1 1 0 1 1 1";

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 9, 10, 11 and 13: dress-up, reward items, cake decoration and drag and place.</summary>
+/// <summary>Dress-up, reward items, cake decoration and drag and place.</summary>
 public class DressupTests
 {
     static readonly string[] Dressed = { "click HairBtn", "drag 1 0 3", "wait 0.6", "click Tab2", "click ShoesBtn", "drag 8 0 -3", "click Tab1", "click GownBtn" };

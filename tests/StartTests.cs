@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1, 2, 3 and 14: level select, settings, sound and music, dialogue.</summary>
+/// <summary>Level select, settings, sound and music, dialogue.</summary>
 public class StartTests
 {
     [Fact]
