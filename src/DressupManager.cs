@@ -381,8 +381,7 @@ public class DressupManager : MonoBehaviour
                 // name back to pick from modelPropsSpr, so the name must stay a plain number.
                 objMngr.btn.name = (tempID + i).ToString();
 
-                RectTransform rrr = ((ObjManager)objMngr).GetComponent<RectTransform>();                
-                height += rrr.sizeDelta.y + propsGaps[curPartID];
+                height += objMngr.GetComponent<RectTransform>().sizeDelta.y + propsGaps[curPartID];
                 
                 objMngr.btn.SetActive(true);
             }
