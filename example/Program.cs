@@ -67,41 +67,41 @@ public static class Program
 
     public static void Run(string line)
     {
-        string[] w = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-        if (w.Length == 0) return;
-        bool named = new[] { "drag", "click", "scroll", "call", "show" }.Contains(w[0]);
-        GameObject go = named && w.Length > 1 ? Find(w[1]) : null;
+        string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return;
+        bool named = new[] { "drag", "click", "scroll", "call", "show" }.Contains(words[0]);
+        GameObject go = named && words.Length > 1 ? Find(words[1]) : null;
         if (named && go == null)
         {
-            Console.WriteLine(w.Length > 1 ? "no object " + w[1] : w[0] + " needs an object's name");
+            Console.WriteLine(words.Length > 1 ? "no object " + words[1] : words[0] + " needs an object's name");
             return;
         }
-        switch (w[0])
+        switch (words[0])
         {
             case "drag":
-                float[] n = w.Skip(2).Select(Number).ToArray();
-                if (n.Length < 2 || n.Length % 2 != 0 || n.Any(float.IsNaN)) { Console.WriteLine("drag NAME X Y [X Y ...]"); return; }
-                EventSystem.Drag(go, Enumerable.Range(0, n.Length / 2).Select(i => new Vector3(n[2 * i], n[2 * i + 1], 0)).ToArray());
+                float[] xy = words.Skip(2).Select(Number).ToArray();
+                if (xy.Length < 2 || xy.Length % 2 != 0 || xy.Any(float.IsNaN)) { Console.WriteLine("drag NAME X Y [X Y ...]"); return; }
+                EventSystem.Drag(go, Enumerable.Range(0, xy.Length / 2).Select(i => new Vector3(xy[2 * i], xy[2 * i + 1], 0)).ToArray());
                 break;
             case "click": EventSystem.Click(go); break;
             case "scroll":
                 Scrollbar bar = go.GetComponent<Scrollbar>();
-                if (bar == null || w.Length < 3 || float.IsNaN(Number(w[2]))) { Console.WriteLine("scroll takes a scrollbar and a value"); return; }
-                bar.value = Number(w[2]);
+                if (bar == null || words.Length < 3 || float.IsNaN(Number(words[2]))) { Console.WriteLine("scroll takes a scrollbar and a value"); return; }
+                bar.value = Number(words[2]);
                 Engine.Safe(bar.onValueChanged.Invoke);
                 break;
-            case "call": if (!Call(go, w.Skip(2).ToArray())) return; break;
+            case "call": if (!Call(go, words.Skip(2).ToArray())) return; break;
             case "wait":
-                if (w.Length < 2 || float.IsNaN(Number(w[1]))) { Console.WriteLine("wait SECONDS"); return; }
-                Frames((int)Math.Ceiling(Number(w[1]) / Time.deltaTime));
+                if (words.Length < 2 || float.IsNaN(Number(words[1]))) { Console.WriteLine("wait SECONDS"); return; }
+                Frames((int)Math.Ceiling(Number(words[1]) / Time.deltaTime));
                 return;
             case "show": Console.WriteLine(Show(go)); return;
             case "load":
-                if (w.Length < 2 || !Scenes.All.ContainsKey(w[1])) { Console.WriteLine("no scene " + (w.Length > 1 ? w[1] : "")); return; }
-                Load(w[1]);
+                if (words.Length < 2 || !Scenes.All.ContainsKey(words[1])) { Console.WriteLine("no scene " + (words.Length > 1 ? words[1] : "")); return; }
+                Load(words[1]);
                 break;
             default:
-                Console.WriteLine("unknown command " + w[0] + " (drag, click, scroll, call, wait, show, load)");
+                Console.WriteLine("unknown command " + words[0] + " (drag, click, scroll, call, wait, show, load)");
                 return;
         }
         Frames(FramesPerCommand);
@@ -127,19 +127,19 @@ public static class Program
     }
 
     /// <summary>Calls a public method of a script, as an event wired in the editor would.</summary>
-    static bool Call(GameObject go, string[] w)
+    static bool Call(GameObject go, string[] words)
     {
-        if (w.Length == 0) { Console.WriteLine("call NAME METHOD [ARG ...]"); return false; }
+        if (words.Length == 0) { Console.WriteLine("call NAME METHOD [ARG ...]"); return false; }
         foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>())
         {
-            MethodInfo m = b.GetType().GetMethods().FirstOrDefault(x => x.Name == w[0] && x.GetParameters().Length == w.Length - 1);
+            MethodInfo m = b.GetType().GetMethods().FirstOrDefault(x => x.Name == words[0] && x.GetParameters().Length == words.Length - 1);
             if (m == null) continue;
-            object[] args = m.GetParameters().Select((p, i) => Arg(p.ParameterType, w[i + 1])).ToArray();
-            if (args.Contains(null)) { Console.WriteLine("bad argument for " + w[0]); return false; }
+            object[] args = m.GetParameters().Select((p, i) => Arg(p.ParameterType, words[i + 1])).ToArray();
+            if (args.Contains(null)) { Console.WriteLine("bad argument for " + words[0]); return false; }
             Engine.Safe(() => m.Invoke(b, args));
             return true;
         }
-        Console.WriteLine(go.name + " has no method " + w[0] + " with " + (w.Length - 1) + " arguments");
+        Console.WriteLine(go.name + " has no method " + words[0] + " with " + (words.Length - 1) + " arguments");
         return false;
     }
 
